@@ -26,22 +26,23 @@ public static class Program
         string line;
         while (!quit && (line = Console.ReadLine()) != null)
         {
-            var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries).Append("").ToArray();
+            var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            var command = words.FirstOrDefault() ?? "";
             var menu = FindObjectOfType<MainMenuUI>();
-            if (words[0] == "StartGame" || words[0] == "ExitGame")
+            if (command == "StartGame" || command == "ExitGame")
             {
                 if (menu && menu.uiCanvas.gameObject.activeSelf)
                 {
-                    if (words[0] == "StartGame") menu.StartGame(); else menu.ExitGame();
+                    if (command == "StartGame") menu.StartGame(); else menu.ExitGame();
                 }
                 else
                 {
                     Console.WriteLine("the menu is not shown");
                 }
             }
-            else if (int.TryParse(words[0], out var frames))
+            else if (int.TryParse(command, out var frames))
             {
-                Input.Hold(words.Skip(1).SkipLast(1).ToArray());
+                Input.Hold(words.Skip(1).ToArray());
                 for (var i = 0; i < frames && !quit; i++)
                 {
                     Host.Frames(1);
@@ -49,7 +50,7 @@ public static class Program
                 }
                 Input.Release();
             }
-            else if (words[0] != "")
+            else if (command != "")
             {
                 Console.WriteLine("unknown line: " + line);
             }
