@@ -34,8 +34,8 @@ public class ItemContainer : MonoBehaviour
             var item = Instantiate(items[items.Count - 1], new Vector3(transform.position.x, transform.position.y + 1, transform.position.z), items.Last().transform.rotation);
             item.GetComponent<Item>().spawnPoint = spawnPoints.Last();
             item.GetComponent<Item>().SpawnItem();
-            spawnPoints.Remove(spawnPoints.Last());
-            items.Remove(items.Last());
+            spawnPoints.RemoveAt(spawnPoints.Count - 1);
+            items.RemoveAt(items.Count - 1);
             transform.DOShakePosition(0.3f, 0.1f, 20, 45f);
 
             // The break sound plays only on the bash that empties the container.

@@ -25,6 +25,6 @@ public class MovieHelper : MonoBehaviour
 
     private void TurnOffAudio()
     {
-        FindObjectOfType<BgAudioController>().gameObject.SetActive(false);
+        FindObjectOfType<BgAudioController>()?.gameObject.SetActive(false);
     }
 }

@@ -135,6 +135,14 @@ public class JobTests : IDisposable
         Assert.Empty(FindObjectsOfType<Item>());
         Assert.False(At(4, 0, 0, crate.transform.position));
         Assert.Equal(1, Played("crate_break"));
+
+        // With a prefab twice in its list, each bash still takes the last item.
+        var crates = FindObjectsOfType<ItemContainer>();
+        crates[2].items.Insert(1, crates[1].items[0]);
+        crates[2].spawnPoints.Add(crates[2].spawnPoints[0]);
+        crates[2].BashContainer();
+        crates[2].BashContainer();
+        Assert.Equal(new[] { "Log(Clone)", "Plank(Clone)" }, FindObjectsOfType<Item>().Select(i => i.name));
     }
 
     [Fact]
@@ -370,6 +378,7 @@ public class JobTests : IDisposable
     public void MovieKeys_MSilencesTheBarking_EscapeQuits()
     {
         Load(1);
+        Frames(1, "M");
         Frames(1, "M");
         Frames(300);
         Assert.Equal(0, Played("bark"));
