@@ -87,7 +87,7 @@ public class Fire : MonoBehaviour
 
     public void  AddHealth()
     {
-        var fx = Instantiate(fireBurst, transform.position, fireBurst.transform.rotation);
+        Instantiate(fireBurst, transform.position, fireBurst.transform.rotation);
         health += addHealthAmount;
     }
 
